@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace AppodealAds.Unity.Common {
+	/// <summary>
+	/// Each method receives the int result of one permission request.
+	/// </summary>
+	public interface IPermissionGrantedListener {
+
+		void writeExternalStorageResponse (int result);
+
+		void accessCoarseLocationResponse (int result);
+	}
+}

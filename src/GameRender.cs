@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// This class holds no members or behaviour.
+/// </summary>
+public class GameRender : MonoBehaviour {
+}
