@@ -230,7 +230,7 @@ public class GameController : MonoBehaviour
 				TextMeshPro text = tile.transform.FindChild ("Music:").GetComponent<TextMeshPro>();
 				text.text += " <#ffd463>" + Menu.instance.GetSongName (rowNum, LocalizationManager.GetText (songName)) + "</color>";
 			}
-			if (mode.mode == GameControllerMode.classic) {
+			if (mode.mode == GameControllerMode.arcade) {
 				TextMeshPro text = tile.transform.FindChild ("Best Score:").GetComponent<TextMeshPro>();
 				text.text += " <#ffd463>" + PlayerPrefs.GetInt (levelName + "_best") + "</color>";
 			}
@@ -271,7 +271,7 @@ public class GameController : MonoBehaviour
 		if(state==GameControllerState.play){
 			SetSlidePosition(slidePosition+Time.deltaTime*slideSpeed);
 
-			if (mode.mode == GameControllerMode.classic) {
+			if (mode.mode == GameControllerMode.arcade) {
 				if (score != lastScore) {
 					LevelInfoText.instance.ShowText ("" + score, false);
 				}
@@ -309,7 +309,7 @@ public class GameController : MonoBehaviour
 			}
 			dethTime+=Time.deltaTime;
 			if(dethTime>2f){
-				if (mode.mode == GameControllerMode.classic) {
+				if (mode.mode == GameControllerMode.arcade) {
 					if (score != lastScore) {
 						LevelInfoText.instance.ShowText ("" + score, false);
 					}

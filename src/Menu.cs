@@ -2,17 +2,6 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using AssemblyCSharp;
-
-using Facebook.Unity;
-
-public enum MenuPages
-{
-	Home,
-	Songs,
-	Awards,
-	Options
-}
 
 public class Menu : MonoBehaviour
 {

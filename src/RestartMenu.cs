@@ -124,7 +124,7 @@ public class RestartMenu : MonoBehaviour
 
 		UpdateTextStates();
 		float timeReqDone = 2.5f;
-		if(GameController.instance.mode.mode == GameControllerMode.basic) {
+		if(GameController.instance.mode.mode == GameControllerMode.arcade) {
 			tmBest.text = LocalizationManager.GetText("Your Best:") + " " + oldBest;
 			
 			if(GameController.instance.score > oldBest) {
@@ -172,7 +172,7 @@ public class RestartMenu : MonoBehaviour
 		float exp = (GameController.instance.score * 0.5f + GameController.instance.coins * 2) * 3;
 		state = RestartMenuState.show;
 		
-		if(GameController.instance.mode.mode == GameControllerMode.basic) {
+		if(GameController.instance.mode.mode == GameControllerMode.arcade) {
 			Stars.SetActive(true);
 		} else if(GameController.instance.mode.mode == GameControllerMode.challange) {
 			Stars.SetActive(false);
@@ -185,7 +185,7 @@ public class RestartMenu : MonoBehaviour
 			KoronaBlinks[i].SetActive(false);
 		}
 
-		if(GameController.instance.mode.mode == GameControllerMode.basic)
+		if(GameController.instance.mode.mode == GameControllerMode.arcade)
 		{
 			DOTween.To(()=> allocatedBonus, x=> { allocatedBonus = x;
 				// The while loop catches up when one tween step skips several whole values. Steps
