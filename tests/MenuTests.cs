@@ -7,8 +7,7 @@ public class MenuTests
 	[Fact]
 	public void StartLoadsMainAndHomeShowsTheLastSongAndCounters()
 	{
-		Host.Reset(World.NewPrefsFile());
-		MainScene.Register();
+		World.Reset();
 		Host.LoadScene("Boot");
 		Assert.Null(Object.FindObjectOfType<Menu>());
 		Commands.Wait(0.1f);
@@ -171,8 +170,7 @@ public class MenuTests
 	[Fact]
 	public void TheTestObjectLoadsMainWhenItStarts()
 	{
-		Host.Reset(World.NewPrefsFile());
-		MainScene.Register();
+		World.Reset();
 		new GameObject("test").AddComponent<test>();
 		Host.RunFrame(Commands.FrameTime);
 		Assert.Null(GameObject.Find("test"));

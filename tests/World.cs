@@ -15,18 +15,21 @@ public static class World
 {
 	public static string PrefsFile;
 
-	public static string NewPrefsFile()
+	/// <summary>
+	/// An empty world in English, as a new process has it, with the start's scenes registered.
+	/// </summary>
+	public static void Reset(string prefsFile = null)
 	{
-		return Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
-	}
-
-	public static void Start(string prefsFile = null)
-	{
-		PrefsFile = prefsFile ?? NewPrefsFile();
+		PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 		Host.Reset(PrefsFile);
 		Application.systemLanguage = SystemLanguage.English;
 		LocalizationManager.LoadLanguageAuto();
 		MainScene.Register();
+	}
+
+	public static void Start(string prefsFile = null)
+	{
+		Reset(prefsFile);
 		Host.LoadScene("Boot");
 		Commands.Wait(0.1f);
 	}
