@@ -36,7 +36,7 @@ public static class Commands
 			case "show":
 				return Show();
 		}
-		return "unknown command: " + line;
+		return "unknown command: " + line + "\n";
 	}
 
 	public static void Wait(float seconds)
@@ -53,7 +53,7 @@ public static class Commands
 	{
 		MonoBehaviour[] found = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(c => c.GetType().Name == typeName).ToArray();
 		if (found.Length < n)
-			return "no active " + typeName + " #" + n;
+			return "no active " + typeName + " #" + n + "\n";
 		object value = arg;
 		if (int.TryParse(arg, out int i))
 			value = i;
@@ -87,7 +87,7 @@ public static class Commands
 	public static string Tap(int lane, float y)
 	{
 		if (GameController.instance == null || !GameController.instance.gameObject.activeInHierarchy)
-			return "no playfield";
+			return "no playfield\n";
 		Tile hit = Tiles().LastOrDefault(t => Covers(t, lane) && y >= t.transform.localPosition.y && y < t.transform.localPosition.y + t.tileHeight);
 		if (hit != null)
 			hit.gameObject.SendMessage("OnMouseDown");
@@ -98,7 +98,7 @@ public static class Commands
 	{
 		GameObject go = GameObject.Find(name);
 		if (go == null)
-			return "no active " + name;
+			return "no active " + name + "\n";
 		go.transform.localPosition = go.transform.localPosition + new Vector3(0f, dy, 0f);
 		return "";
 	}
