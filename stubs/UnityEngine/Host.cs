@@ -196,6 +196,10 @@ namespace UnityEngine
 				// As in Unity, a script's exception is logged and the frame goes on.
 				Log("Exception: " + e.InnerException);
 			}
+			catch (ArgumentException e)
+			{
+				Log("Exception: " + methodName + ": " + e.Message);
+			}
 		}
 	}
 }
