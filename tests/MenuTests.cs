@@ -33,7 +33,9 @@ public class MenuTests
 		PlayerProfile.instance.level = 1;
 		Host.Lines.Clear();
 		World.Run("press Menu ShowPage 1");
-		Assert.Equal(1, Object.FindObjectsOfType<SongRow>().Count(r => r.LevelStrict.gameObject.activeSelf && r.levelStrictInt == 2) / 3);
+		SongRow[] rows = Object.FindObjectsOfType<SongRow>();
+		Assert.All(rows.Where(r => r.levelStrictInt == 1), r => Assert.True(r.ButtonStart.activeSelf));
+		Assert.All(rows.Where(r => r.levelStrictInt == 2), r => Assert.False(r.ButtonStart.activeSelf));
 		Assert.DoesNotContain(Host.Lines, l => l.StartsWith("sound: sndPlastinka"));
 		World.Run("press Menu ShowPage 0");
 		Assert.Contains("sound: sndPlastinka volume 1 delay 0", Host.Lines);
