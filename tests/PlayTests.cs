@@ -42,13 +42,7 @@ public class PlayTests
 		GameObject[] icons = { info.star1, info.star1, info.star1, info.korona1 };
 		for (int bonus = 1; bonus <= 4; bonus++)
 		{
-			for (int i = 0; i < 2000 && GameController.instance.bonusScore < bonus; i++)
-			{
-				Tile black = World.NextBlack();
-				if (black != null && black.transform.localPosition.y < 1500f)
-					World.Tap(black);
-				World.Run("wait 0.02");
-			}
+			World.TapBlacksUntil(() => GameController.instance.bonusScore >= bonus);
 			Assert.Equal(bonus, GameController.instance.bonusScore);
 			speed *= 1.05f;
 			Assert.Equal(speed, GameController.instance.slideSpeed, 2);

@@ -106,17 +106,22 @@ public static class World
 	}
 
 	/// <summary>
-	/// Taps each black tile in order, one frame apart, until the song's notes are done.
+	/// Taps each black tile in order, one frame apart, until done says so.
 	/// </summary>
-	public static void TapThroughSong()
+	public static void TapBlacksUntil(Func<bool> done)
 	{
-		for (int i = 0; i < 200 && GameController.instance.state != GameControllerState.play_bonus; i++)
+		for (int i = 0; i < 2000 && !done(); i++)
 		{
 			Tile black = NextBlack();
 			if (black != null && black.transform.localPosition.y < 1500f)
 				Tap(black);
 			Run("wait 0.02");
 		}
+	}
+
+	public static void TapThroughSong()
+	{
+		TapBlacksUntil(() => GameController.instance.state == GameControllerState.play_bonus);
 	}
 
 	/// <summary>
