@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Object> toDestroy = new List<Object>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysNext = new HashSet<KeyCode>();
 		internal static string sceneToLoad;
@@ -175,7 +175,7 @@ namespace UnityEngine
 		/// </summary>
 		internal static void Call(Component target, string methodName, object[] args)
 		{
-			string key = target.GetType().FullName + "." + methodName + "/" + args.Length;
+			(Type, string, int) key = (target.GetType(), methodName, args.Length);
 			if (!methods.TryGetValue(key, out MethodInfo method))
 			{
 				method = null;
