@@ -729,7 +729,7 @@ public class GameController : MonoBehaviour
 					// A fat tile plays notes until it reaches the next one that fails
 					// ValidateNote. It returns early, keeping the row open, while notesCount is
 					// non-zero.
-					if (!ValidateNote (idPlayNote, idPlayNote1) && f.notesCount != 0) {
+					if (f.notesCount != 0 && !ValidateNote (idPlayNote, idPlayNote1)) {
 						break;
 					}
 				} while(f.chordsCount>0);

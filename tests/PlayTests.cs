@@ -116,12 +116,17 @@ public class PlayTests
 		Assert.Contains(Object.FindObjectsOfType<Tile>(), t => t.isBlack && !t.isPointerDown);
 	}
 
-	[Fact]
-	public void AFatTileTakesOneTapForEachNoteOfItsChord()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AFatTileTakesOneTapForEachNoteOfItsChord(bool chordEndsTheSong)
 	{
 		World.Start();
 		int[] chord = { 84, 81, 79, 77, 76, 74, 72 };
-		World.PlayMelody(World.Melody("chord", new[] { (0, 72, 1) }.Concat(chord.Select(t => (128, t, 1))).Append((256, 72, 1)).ToArray()), 1f);
+		var notes = new[] { (0, 72, 1) }.Concat(chord.Select(t => (128, t, 1)));
+		if (!chordEndsTheSong)
+			notes = notes.Append((256, 72, 1));
+		World.PlayMelody(World.Melody("chord" + chordEndsTheSong, notes.ToArray()), 1f, trackCheck: chordEndsTheSong);
 		World.Tap(World.NextBlack());
 		World.Tap(World.NextBlack());
 		TileFat fat = Object.FindObjectsOfType<TileFat>().Single();
@@ -137,5 +142,12 @@ public class PlayTests
 		Assert.Equal(9, GameController.instance.score);
 		Assert.NotSame(fat, World.NextBlack());
 		Assert.Equal(chord.Select(t => "sound: " + (t - 24) + " volume 1 delay 0"), Host.Lines.Where(l => l.StartsWith("sound: ")).Skip(3));
+		if (!chordEndsTheSong)
+			return;
+		World.TapThroughSong();
+		Assert.Equal(GameControllerState.play_bonus, GameController.instance.state);
+		// The row must count, or every black of the endless phase that follows is ignored.
+		World.TapBlacksUntil(() => GameController.instance.score > 9);
+		Assert.Equal(10, GameController.instance.score);
 	}
 }
