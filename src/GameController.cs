@@ -499,8 +499,7 @@ public class GameController : MonoBehaviour
 				// example, a gap of 128 ticks at tempo 1 (timeSongScale 3.75) gives 480.
 				height = (notes[idNote + chordCount].time - notes[idNote].time) * timeSongScale;
 			}
-			// A fat row needs more than six played notes, and it never comes twice in a row. The
-			// wasFat flag is not cleared again within Init.
+			// A fat row needs more than six played notes, and it never comes twice in a row.
 			if (validChord>6 && idNote>0 && !wasFat){
 				isFat = true;
 				wasFat = true;
@@ -516,6 +515,7 @@ public class GameController : MonoBehaviour
 				if(blackCount!=0)
 					blackCount=1;
 			}
+			wasFat = isFat;
 			// Rows are never shorter than 480, and the first row is always exactly 480.
 			if(height<480 || idTile==0){
 				height = 480;

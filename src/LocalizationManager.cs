@@ -47,7 +47,7 @@ public class LocalizationManager : MonoBehaviour
 		if (currentLanguage == "Auto")
 		{
 			//choose auto lang
-			currentLanguage = Application.systemLanguage.ToString();
+			currentLanguage = Application.systemLanguage == SystemLanguage.ChineseSimplified ? "Chinese Simplified" : Application.systemLanguage.ToString();
 			Debug.Log("Auto select language : " + currentLanguage);
 		}
 		else

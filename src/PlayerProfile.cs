@@ -42,9 +42,8 @@ public class PlayerProfile : MonoBehaviour {
 		level = PlayerPrefs.GetInt("level");
 
 		lives = PlayerPrefs.GetInt("lives");
-		// Zero lives is treated the same as no saved value, so a player who spends every life gets
-		// 25 back on restart.
-		if (lives <= 0)
+		// Only a missing saved value gives 25; zero lives stay zero on restart.
+		if (!PlayerPrefs.HasKey("lives"))
 			lives = 25;
 
 		coins = PlayerPrefs.GetInt("coins");
@@ -52,9 +51,9 @@ public class PlayerProfile : MonoBehaviour {
 
 		int lastLiveEarn = PlayerPrefs.GetInt("LastLiveEarn");
 		if(lastLiveEarn != 0 && lives < 25) {
-			// Ticks/1000000 counts units of 0.1 s, so 300 units are 30 s per life; 900 units
-			// offline give 3 lives. The int cast of ticks wraps around.
-			lives += ((int)(DateTime.Now.Ticks / 1000000) - lastLiveEarn) / 300;
+			// Ticks/1000000 counts units of 0.1 s, so 3000 units are 300 s per life, as online; 9000
+			// units offline give 3 lives. The int cast of ticks wraps around.
+			lives += ((int)(DateTime.Now.Ticks / 1000000) - lastLiveEarn) / 3000;
 			if(lives > 25) {
 				lives = 25;
 			}
@@ -72,10 +71,9 @@ public class PlayerProfile : MonoBehaviour {
 		}
 		
 		livesTimer -= Time.deltaTime;
-		// At full lives the timer is held at 0, so the first life after spending one is earned on
-		// the next frame.
+		// At full lives the timer is held at 300, so a life spent from full comes back after 300 s.
 		if(lives >= 25) {
-			livesTimer = 0;
+			livesTimer = 300;
 			return;
 		}
 		if(livesTimer < 0) {

@@ -31,6 +31,8 @@ public class TileElement: MonoBehaviour
 		// The tile is removed only after its top edge passes below 0.
 		if(position.y < -height)
 			{
+			// The mesh made by MeshFilter.mesh is not destroyed with the tile.
+			Destroy(GetComponent<MeshFilter>().mesh);
 			Destroy(gameObject);
 		}
 	}

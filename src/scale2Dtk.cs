@@ -59,7 +59,7 @@ public class scale2Dtk : MonoBehaviour
 			// fitCollider needs a BoxCollider on this object.
 			BoxCollider loBCol = this.GetComponent<BoxCollider>();
 			loBCol.size = new Vector3(loBCol.size.x,tile.tileHeight,loBCol.size.z);
-			loBCol.center = new Vector3(loBCol.center.x*0.5f,tile.tileHeight*0.5f,loBCol.center.z);
+			loBCol.center = new Vector3(loBCol.center.x,tile.tileHeight*0.5f,loBCol.center.z);
 		}
 		
 	}

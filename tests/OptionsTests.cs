@@ -67,5 +67,9 @@ public class OptionsTests
 		PlayerPrefs.SetString("LANGUAGE", "Auto");
 		LocalizationManager.LoadLanguageAuto();
 		Assert.Equal("Настройки", LocalizationManager.GetText("Options"));
+
+		Application.systemLanguage = SystemLanguage.ChineseSimplified;
+		LocalizationManager.LoadLanguageAuto();
+		Assert.Equal("Chinese Simplified", LocalizationManager.currentLanguage);
 	}
 }

@@ -112,10 +112,12 @@ public class RuleTests
 		TileElement[] tiles = Object.FindObjectsOfType<TileElement>();
 		Assert.Equal(8, tiles.Length);
 		Assert.Equal(960f, Camera.main.transform.position.y);
+		Mesh firstMesh = tiles[0].GetComponent<MeshFilter>().mesh;
 		Commands.Wait(1f);
 		tiles = Object.FindObjectsOfType<TileElement>();
 		Assert.Equal(0, tiles.Length % 4);
 		Assert.DoesNotContain(tiles, t => t.initOff == 0f);
+		Assert.True(firstMesh == null);
 		Assert.Contains(tiles, t => t.initOff == 1920f);
 		Assert.All(tiles, t => Assert.True(t.transform.position.y >= -480f));
 	}

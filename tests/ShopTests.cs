@@ -53,7 +53,7 @@ public class ShopTests
 
 		string prefs = World.PrefsFile;
 		PlayerPrefs.SetInt("lives", 10);
-		PlayerPrefs.SetInt("LastLiveEarn", (int)(DateTime.Now.Ticks / 1000000) - 900);
+		PlayerPrefs.SetInt("LastLiveEarn", (int)(DateTime.Now.Ticks / 1000000) - 9000);
 		PlayerPrefs.Save();
 		World.Start(prefs);
 		Assert.Equal(13, PlayerProfile.instance.lives);

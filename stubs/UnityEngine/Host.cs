@@ -135,6 +135,11 @@ namespace UnityEngine
 				components.Remove(c);
 				return;
 			}
+			if (!(obj is Component) && !(obj is GameObject))
+			{
+				obj.destroyed = true;
+				return;
+			}
 			GameObject go = obj is Transform t ? t.gameObject : (GameObject)obj;
 			foreach (Transform child in go.transform.children.ToArray())
 				Remove(child.gameObject);

@@ -31,6 +31,7 @@ namespace UnityEngine
 		Russian,
 		French,
 		German,
+		ChineseSimplified,
 	}
 
 	public class AsyncOperation
@@ -118,6 +119,11 @@ namespace UnityEngine
 					store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) : new Store();
 				return store;
 			}
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
 		}
 
 		public static int GetInt(string key, int defaultValue = 0)
