@@ -502,7 +502,6 @@ public class GameController : MonoBehaviour
 			// A fat row needs more than six played notes, and it never comes twice in a row.
 			if (validChord>6 && idNote>0 && !wasFat){
 				isFat = true;
-				wasFat = true;
 				height = 669;
 				if(blackCount!=0)
 					blackCount=1;
